@@ -1,0 +1,55 @@
+using UnityEngine;
+
+public class TrilobiteScript : MonoBehaviour
+{
+	/* ============================ Objects ============================ */
+	Animator					Anim;
+
+	/* ============================ Constants ============================ */
+	const float					ANIM_SPEED_SF = 3f;
+
+	/* ============================ Variables ============================ */
+	public enum enumSex
+	{
+		MALE,
+		FEMALE
+	};
+	[HideInInspector]
+	public enumSex				Sex;	// = ENUM_SEX, 외부에서 설정함
+	public enum enumFemaleType
+	{
+		VIRGIN,
+		MOMMY
+	};
+	[HideInInspector]
+	public enumFemaleType		FemaleType;	// = ENUM_FEMALE, 외부에서 설정함
+	[HideInInspector]
+	public GameObject			TargetFemale;	// 외부에서 설정함
+
+	public GameObject			TrilobiteBody;
+	[HideInInspector]
+	public UnityEngine.AI.NavMeshAgent		Agent;
+
+	/* ============================ Cycle ============================ */
+	void Awake()
+	{
+		Anim						= gameObject.GetComponent<Animator>();
+		Agent						= gameObject.GetComponent<UnityEngine.AI.NavMeshAgent>();
+		// Turning is done in FixedUpdate instead, and the up axis is left alone for a 2D XY plane.
+		Agent.updateRotation		= false;
+		Agent.updateUpAxis			= false;
+	}
+	private void FixedUpdate()
+	{
+		if (Global.DoNotRun) return;
+		Vector3 velocity			= Agent.velocity.normalized;
+		velocity.z					= 0;
+		// Rotates the sprite's up toward the movement direction; when velocity is zero the
+		// normalized vector is zero too.
+		transform.rotation			= transform.rotation * Quaternion.FromToRotation(transform.up, velocity);
+
+		// Uses the agent's configured speed, not its current velocity, so the animation runs even
+		// while standing.
+		Anim.speed					= Agent.speed * ANIM_SPEED_SF;
+	}
+}

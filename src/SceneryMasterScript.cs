@@ -50,17 +50,14 @@ public class SceneryMasterScript : MonoBehaviour
 			{
 				rnum = UnityEngine.Random.Range(0, IslandPrefabs.Count);
 				rot = rotations[ri];
-				// Islands[col] is overwritten on every row, so only the last row's islands stay in
-				// the array.
-				Islands[col] = Instantiate(IslandPrefabs[rnum], new Vector3(x, y, 0), Quaternion.Euler(0, 0, rot));
-				Islands[col].transform.SetParent(NMS2.transform);
+				Islands[row * NUMBER_ISLANDS_X + col] = Instantiate(IslandPrefabs[rnum], new Vector3(x, y, 0), Quaternion.Euler(0, 0, rot));
+				Islands[row * NUMBER_ISLANDS_X + col].transform.SetParent(NMS2.transform);
 				
 				x += ISLAND_DELTA_X;
 				ri++;
 			}
 			
 			y += ISLAND_DELTA_Y;
-			columnList = new List<int> {0, 1, 2, 3, 4, 5, 6, 7};
 		}
 
 		// The islands are parented under the surface first, so the navmesh built here includes

@@ -69,6 +69,7 @@ public class TrilobiteMasterScript : MonoBehaviour
 														Quaternion.Euler(0, 0, 180));
 		Global.Females[i].TS			= Global.Females[i].GO.GetComponent<TrilobiteScript>();
 		Global.Females[i].TFS			= Global.Females[i].GO.GetComponent<TrilobiteFemaleScript>();
+		Global.Females[i].TFS.MyIndex	= i;
 
 		Color color						= Pink;
 		color.r							+= Random.Range(-0.2f, 0);

@@ -48,8 +48,8 @@ public class TrilobiteScript : MonoBehaviour
 		// normalized vector is zero too.
 		transform.rotation			= transform.rotation * Quaternion.FromToRotation(transform.up, velocity);
 
-		// Uses the agent's configured speed, not its current velocity, so the animation runs even
-		// while standing.
-		Anim.speed					= Agent.speed * ANIM_SPEED_SF;
+		// Uses the agent's current velocity, so the animation runs faster as it moves faster and
+		// stops while standing.
+		Anim.speed					= Agent.velocity.magnitude * ANIM_SPEED_SF;
 	}
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
 
 		public static Vector2 zero => new Vector2(0, 0);
 		public float magnitude => MathF.Sqrt(x * x + y * y);
-		public Vector2 normalized => magnitude > 1e-5f ? this * (1f / magnitude) : zero;
 
 		public static float Distance(Vector2 a, Vector2 b)
 		{

@@ -116,6 +116,10 @@ public class SeaScorpionScript : MonoBehaviour
 				{
 					GotoTarget(Global.Males[iTargetTrilobite].GO.transform.position, METERS_PER_FRAME_CHASING, DEGREES_PER_FRAME_CHASING);
 				}
+				else
+				{ // Target got away, go back to patrolling
+					State = enumState.LOOKING;
+				}
 				break;
 
 			case enumState.GRABBING:
@@ -160,12 +164,11 @@ public class SeaScorpionScript : MonoBehaviour
    	    // Check others
 		iTargetTrilobite = Int32.MaxValue;
 		float curDist = float.MaxValue;
-	    // This loop also includes index 0 and dead males, so a dead male can still be chosen as
-	    // the target.
+	    // This loop also includes index 0, but dead males are never chosen as the target.
 	    for (int i = 0; i < Global.Males.Length; i++)
 	    {
     	    dist = Vector2.Distance(Global.Males[i].GO.transform.position, transform.position);
-			if (dist < curDist)
+			if (dist < curDist && Global.Males[i].alive)
 			{
 				curDist = dist;
 				iTargetTrilobite = i;

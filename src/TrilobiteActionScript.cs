@@ -73,6 +73,7 @@ public class TrilobiteActionScript : MonoBehaviour
 				if (dist <= SEX_DISTANCE)
 				{
 					StartSexSequence(i, j, dist);
+					break;		// This male is taken now
 				}
 			}
 		}
@@ -185,6 +186,7 @@ public class TrilobiteActionScript : MonoBehaviour
 					Global.Females[SS[iSeq].iFemale].BodySR.color = Purple;
 	    			if (SS[iSeq].iMale > 0) Global.Males[SS[iSeq].iMale].TMS.GetComponent<NavMeshAgent>().enabled = true;
 	    			Global.Females[SS[iSeq].iFemale].TFS.GetComponent<NavMeshAgent>().enabled = true;
+	    			Global.Females[SS[iSeq].iFemale].TFS.GetComponent<CircleCollider2D>().enabled = true;
 	    			Global.Females[SS[iSeq].iFemale].TFS.GetTarget();
 	    			
 					SS[iSeq].State = enumSexSequence.SEPARATE;

@@ -326,6 +326,21 @@ public class GameTests
 		Assert.False(Global.StopPlayer);
 	}
 
+	[Fact]
+	public void SeaScorpionPatrolsAgainWhenItsPreyGetsAway()
+	{
+		StartGame();
+		Transform player = GameObject.FindGameObjectWithTag("Player").transform;
+		Transform scorpion = Global.SeaScorpions[1].GO.transform;
+		player.position = scorpion.position + new Vector3(0, 5, 0);
+		Run(0.1f);
+		Assert.True(scorpion.position.y > Global.SeaScorpions[1].leftPoint.y);
+		player.position = new Vector3(player.position.x, 4, 0);
+		Vector3 lost = scorpion.position;
+		Run(1);
+		Assert.True(Vector2.Distance(lost, scorpion.position) > 2);
+	}
+
 	/* ============================ Mating ============================ */
 	[Fact]
 	public void PlayerMatingAVirginWins()
@@ -352,6 +367,17 @@ public class GameTests
 		for (int j = 0; j < 3; j++) PlaceBeside(j + 1, j);
 		Run(3);
 		AssertEnded(OMS, Global.enumEndGame.LOSE);
+	}
+
+	[Fact]
+	public void AMaleMatesOnlyOneOfTwoFemalesInReach()
+	{
+		StartGame();
+		PlaceBeside(1, 0);
+		Global.Females[1].GO.transform.position = Global.Males[1].GO.transform.position + new Vector3(1, 0, 0);
+		Engine.Step();
+		Assert.True(Global.Males[1].havingSex);
+		Assert.Single(Global.Females, f => f.havingSex);
 	}
 
 	[Fact]

@@ -37,7 +37,7 @@ public class TrilobiteActionScript : MonoBehaviour
 	    OMS = FindObjectOfType<OrdovicianMasterScript>();
 	    
 	    // At most three pairings can run at once, one per female.
-	    SS = new strucSexSequence[3];
+	    SS = new strucSexSequence[Global.NUMBER_FEMALES];
 	    
 	    winGame = false;
 	    loseGame = false;

@@ -35,8 +35,8 @@ public class TrilobiteMasterScript : MonoBehaviour
 	{
 		// Females must exist before any male is set, since SetMale picks targetFemale from this
 		// array.
-		Global.Females					= new Global.strucFemale[3];	// 3명의 여성
-		for (int i = 0; i < 3; i++)
+		Global.Females					= new Global.strucFemale[Global.NUMBER_FEMALES];
+		for (int i = 0; i < Global.NUMBER_FEMALES; i++)
 		{
 			SetFemale(i);
 		}
@@ -44,9 +44,9 @@ public class TrilobiteMasterScript : MonoBehaviour
 		Player							= GameObject.FindGameObjectWithTag("Player");
 		// Slot 0 is the player; slots 1 to 6 are computer males, matching six picks from the
 		// seven-entry male_X after the player takes one.
-		Global.Males					= new Global.strucMale[7];		// 7명의 수컷
+		Global.Males					= new Global.strucMale[Global.NUMBER_MALES];
 		SetPlayer();
-		for (int i = 1; i < 7; i++)
+		for (int i = 1; i < Global.NUMBER_MALES; i++)
 		{
 			SetMale(i);
 		}
@@ -56,7 +56,7 @@ public class TrilobiteMasterScript : MonoBehaviour
 	private void SetFemale(int i)
 	{
 		int index						= Random.Range(0, female_X.Count);
-		Global.Females[i].startPos		= new Vector2(female_X[index], 76);
+		Global.Females[i].startPos		= new Vector2(female_X[index], Global.FEMALE_START_Y);
 		// Removing the used spot keeps every female on a distinct x; three females use up all
 		// three entries.
 		female_X.RemoveAt(index);
@@ -96,7 +96,7 @@ public class TrilobiteMasterScript : MonoBehaviour
 		};
 		int keyIndex					= Random.Range(0, max8.Count);
 		int mkeyIndex					= max8[keyIndex];
-		Player.transform.position		= new Vector2(male_X[mkeyIndex], 4);
+		Player.transform.position		= new Vector2(male_X[mkeyIndex], Global.MALE_START_Y);
 		Player.transform.rotation		= Quaternion.identity;
 		// Must run before SetMale so no computer male spawns on the player's spot.
 		male_X.RemoveAt(mkeyIndex);
@@ -117,7 +117,7 @@ public class TrilobiteMasterScript : MonoBehaviour
 	private void SetMale(int i)
 	{
 		int index						= Random.Range(0, male_X.Count);
-		Global.Males[i].startPos		= new Vector2(male_X[index], 4);
+		Global.Males[i].startPos		= new Vector2(male_X[index], Global.MALE_START_Y);
 		male_X.RemoveAt(index);
 
 		Global.Males[i].alive			= true;

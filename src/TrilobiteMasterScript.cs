@@ -87,19 +87,18 @@ public class TrilobiteMasterScript : MonoBehaviour
 	private void SetPlayer()
 	{
 		// Player start is limited to male_X entries 0, 2, 4 or 6, i.e. x of 8, 24, 40 or 56.
-		List<int> max8					= new List<int>
+		List<int> playerStarts			= new List<int>
 		{
 			0,
 			2,
 			4,
 			6
 		};
-		int keyIndex					= Random.Range(0, max8.Count);
-		int mkeyIndex					= max8[keyIndex];
-		Player.transform.position		= new Vector2(male_X[mkeyIndex], Global.MALE_START_Y);
+		int index						= playerStarts[Random.Range(0, playerStarts.Count)];
+		Player.transform.position		= new Vector2(male_X[index], Global.MALE_START_Y);
 		Player.transform.rotation		= Quaternion.identity;
 		// Must run before SetMale so no computer male spawns on the player's spot.
-		male_X.RemoveAt(mkeyIndex);
+		male_X.RemoveAt(index);
 		Global.Males[0].startPos		= Player.transform.position;
 		Global.Males[0].alive			= true;
 		Global.Males[0].havingSex		= false;

@@ -111,7 +111,7 @@ public class TrilobiteMasterScript : MonoBehaviour
 
 		Global.Males[0].BodySR			= Global.Males[0].PS.TrilobiteBody.GetComponent<SpriteRenderer>();
 		Global.Males[0].BodySR.color	= Reddish;
-		Global.Males[0].BodyColor		= Reddish; // 애벌레가 죽으면 몸 색상을 변경해서 보여주기 위해
+		Global.Males[0].BodyColor		= Reddish; // Kept to restore the body color after mating
 	}
 	private void SetMale(int i)
 	{
@@ -135,8 +135,8 @@ public class TrilobiteMasterScript : MonoBehaviour
 		color.r							+= Random.Range(-0.1f, 0.1f);
 		color.g							+= Random.Range(-0.2f, 0);
 		Global.Males[i].BodySR			= Global.Males[i].TS.TrilobiteBody.GetComponent<SpriteRenderer>();
-		Global.Males[i].BodySR.color	= color;	// 애벌레 몸 색상 변경
-		Global.Males[i].BodyColor		= color; // 애벌레가 죽으면 몸 색상을 변경해서 보여주기 위해
+		Global.Males[i].BodySR.color	= color;
+		Global.Males[i].BodyColor		= color; // Kept to restore the body color after mating
 
 		float scale						= Random.Range(0.8f, 1f);
 		Global.Males[i].GO.transform.localScale		= new Vector3(scale, scale, 1);

@@ -15,16 +15,16 @@ public class TrilobiteScript : MonoBehaviour
 		FEMALE
 	};
 	[HideInInspector]
-	public enumSex				Sex;	// = ENUM_SEX, 외부에서 설정함
+	public enumSex				Sex;	// Set from outside
 	public enum enumFemaleType
 	{
 		VIRGIN,
 		MOMMY
 	};
 	[HideInInspector]
-	public enumFemaleType		FemaleType;	// = ENUM_FEMALE, 외부에서 설정함
+	public enumFemaleType		FemaleType;	// Set from outside
 	[HideInInspector]
-	public GameObject			TargetFemale;	// 외부에서 설정함
+	public GameObject			TargetFemale;	// Set from outside
 
 	public GameObject			TrilobiteBody;
 	[HideInInspector]

@@ -19,8 +19,6 @@ public class SurfaceScript : MonoBehaviour
 
     void FixedUpdate()
     {
-		Vector3 temp;
-		
 		// Each axis drifts back and forth at a random speed, with a new random turnaround point
 		// chosen on every reversal. The result is bounded to about ±1 around the base of -2.
 		if (Xpositive)
@@ -61,7 +59,6 @@ public class SurfaceScript : MonoBehaviour
 		}
 
 		// Position
-		temp = new Vector3(Xoffset - 2f, Yoffset - 2f, 0);
-		transform.position = temp;
+		transform.position = new Vector3(Xoffset - 2f, Yoffset - 2f, 0);
     }
 }

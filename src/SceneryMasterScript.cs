@@ -28,7 +28,7 @@ public class SceneryMasterScript : MonoBehaviour
 	{
 		// Each of the eight values picks a block of four rotations. A value is removed once used,
 		// so no two rows share a block.
-		List<int> columnList = new List<int> {0, 1, 2, 3, 4, 5, 6, 7};
+		List<int> blockList = new List<int> {0, 1, 2, 3, 4, 5, 6, 7};
 		
 		float x, y, rot;
 		int rand, rnum, ri;
@@ -39,9 +39,9 @@ public class SceneryMasterScript : MonoBehaviour
 		{
 			x = ISLAND_0_X;
 		
-			rand = UnityEngine.Random.Range(0, columnList.Count);
-			ri = columnList[rand];
-			columnList.RemoveAt(rand);
+			rand = UnityEngine.Random.Range(0, blockList.Count);
+			ri = blockList[rand];
+			blockList.RemoveAt(rand);
 			
 			// Example: block 5 covers rotations[20..23], one entry for each island in the row.
 			ri *= NUMBER_ISLANDS_X;

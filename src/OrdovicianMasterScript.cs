@@ -11,14 +11,14 @@ public class OrdovicianMasterScript : MonoBehaviour
     public Text DescriptionText;
     
     private TrilobiteMasterScript TMS;
-    private SeaScorpionMasterScript SSS;
+    private SeaScorpionMasterScript SSMS;
     
     private GameObject Player;
 
     void Start()
     {
 		TMS = FindObjectOfType<TrilobiteMasterScript>();
-		SSS = FindObjectOfType<SeaScorpionMasterScript>();
+		SSMS = FindObjectOfType<SeaScorpionMasterScript>();
 
 		Player = GameObject.FindGameObjectWithTag("Player");
 
@@ -38,7 +38,7 @@ public class OrdovicianMasterScript : MonoBehaviour
 	public void StartGame()
 	{ // menu start button
 		TMS.Initialize();
-		SSS.Initialize();
+		SSMS.Initialize();
 		
 		startCanvas.SetActive(false);
 		// DoNotRun is cleared a moment later, so the newly spawned creatures are set up before any
